@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class HealthBar : MonoBehaviour
+{
+	public float healthDisplay;
+
+	private SpriteRenderer sprite;
+	public GameObject healthPrefab;
+	GameObject health;
+	public float sizeMultiplier = 1;
+	public Vector3 offset = new Vector3(0, 2, 0);
+
+	private void Awake()
+	{
+		health = Instantiate(healthPrefab, transform.position + offset, new Quaternion(0, 0, 0, 0));
+		sprite = health.GetComponent<SpriteRenderer>();
+		health.transform.SetParent(this.gameObject.transform);
+	}
+
+	private void Update()
+	{
+		Vector3 Size = sprite.size;
+		Size.x = healthDisplay * sizeMultiplier; 
+		sprite.size = Size;
+	}
+}

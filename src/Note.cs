@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Note : MonoBehaviour
+{
+    public string title;
+    [Multiline]
+    public string body;
+}

@@ -1,0 +1,53 @@
+/*
+ * Caches one Material per shader name, creating it on first request so later Get calls for the
+ * same post-processing shader reuse that instance. Dispose destroys every cached material and
+ * empties the cache, and a later Get creates them again.
+ */
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.PostProcessing
+{
+    public sealed class MaterialFactory : IDisposable
+    {
+        Dictionary<string, Material> m_Materials;
+
+        public MaterialFactory()
+        {
+            m_Materials = new Dictionary<string, Material>();
+        }
+
+        public Material Get(string shaderName)
+        {
+            Material material;
+
+            if (!m_Materials.TryGetValue(shaderName, out material))
+            {
+                var shader = Shader.Find(shaderName);
+
+                if (shader == null)
+                    throw new ArgumentException(string.Format("Shader not found ({0})", shaderName));
+
+                // The name keeps only the text after the last slash, so "Hidden/Post FX/Bloom"
+                // becomes "PostFX - Bloom". DontSave keeps the material out of saved scenes.
+                material = new Material(shader)
+                {
+                    name = string.Format("PostFX - {0}", shaderName.Substring(shaderName.LastIndexOf("/") + 1)),
+                    hideFlags = HideFlags.DontSave
+                };
+
+                m_Materials.Add(shaderName, material);
+            }
+
+            return material;
+        }
+
+        public void Dispose()
+        {
+            foreach (var material in m_Materials.Values)
+                GraphicsUtils.Destroy(material);
+
+            m_Materials.Clear();
+        }
+    }
+}
