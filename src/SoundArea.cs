@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.Audio;
+
+public class SoundArea : MonoBehaviour
+{
+    public int clipIndex;
+    public AudioMixerSnapshot snapshot;
+}
