@@ -100,7 +100,11 @@ public static class Program
     static void Hud(TextWriter output)
     {
         GameGuiManager gui = GameManager.control.guiManager;
-        if (gui == null) { output.WriteLine("No HUD in this scene"); return; }
+        if (gui == null)
+        {
+            foreach (Text label in GameObject.Find("Graphics Menu").GetComponent<GraphicsMenuManager>().text) output.WriteLine(label.text);
+            return;
+        }
         output.WriteLine($"Keys {gui.keysText.text} | Special keys {gui.specialKeysText.text} | Ammo {gui.ammoText.text} | Medkits {gui.medkitText.text}");
         output.WriteLine($"Health bar fill {gui.health.fillAmount:0.##}, colour r {gui.health.color.r:0.##} g {gui.health.color.g:0.##}");
         if (gui.note.activeInHierarchy)

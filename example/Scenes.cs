@@ -122,7 +122,8 @@ public static class Scenes
         GameObject box = Prefab("Throwable Box");
         Add<SpriteRenderer>(box);
         Add<Rigidbody2D>(box, r => r.gravityScale = 0);
-        Box(box, 1, 1, true, 0.5f);
+        Box(box, 1, 1, false, 0.5f);
+        Add<CircleCollider2D>(box, c => { c.radius = 0.6f; c.isTrigger = true; c.offset = new Vector2(0, 0.5f); });
         Add<Throwable>(box, t => t.sprites = Sprites("Box", 2));
         throwables = new List<GameObject> { box };
 
@@ -353,13 +354,13 @@ public static class Scenes
     static void BuildInterface()
     {
         Transform canvas = Make("Canvas").transform;
-        GameObject note = Make("Note", canvas);
+        GameObject note = Make("Note Panel", canvas);
         Text title = Label("Note Title", note.transform), body = Label("Note Body", note.transform);
         GameGuiManager gui = Add<GameGuiManager>(Make("GUI", canvas), g =>
         {
-            g.keysText = Label("Keys", canvas); g.specialKeysText = Label("Special Keys", canvas);
-            g.health = Add<Image>(Make("Health", canvas));
-            g.ammoText = Label("Ammo", canvas); g.medkitText = Label("Medkits", canvas);
+            g.keysText = Label("Keys Text", canvas); g.specialKeysText = Label("Special Keys Text", canvas);
+            g.health = Add<Image>(Make("Health Image", canvas));
+            g.ammoText = Label("Ammo Text", canvas); g.medkitText = Label("Medkits Text", canvas);
             g.note = note; g.noteTitleText = title; g.noteBodyText = body;
         });
         GameObject hotbar = Make("Hotbar", canvas);

@@ -1,7 +1,7 @@
 /*
  * Drives a boss that moves toward the player, keeps its laser turret aimed at them and fires a
  * randomly chosen pattern of raycast beams. Idle checks every 0.5 s until the player is within
- * detection range, then stops the aiming and raises the Attacking animator flag. Fire runs the
+ * detection range, then stops the aiming, raises the Attacking animator flag and starts Fire. Fire runs the
  * pattern, turns aiming back on and schedules the next Idle, so Update and both coroutines share
  * the look flag. Healer triggers restore health, Damage updates the health bar and spawns wreckage
  * at zero, and Save appends the boss's pose and health to the game manager's boss list.
@@ -276,12 +276,13 @@ public class Boss : MonoBehaviour
         yield return new WaitForSeconds(time);
 
         // While the player is out of range, Idle restarts itself every 0.5 s. Once the player is
-        // in range it only stops aiming and raises Attacking; it does not start Fire itself.
+        // in range it stops aiming, raises Attacking and starts Fire.
         if (Vector2.Distance(transform.position, GameManager.control.player.transform.position) < detectionRange)
         {
             look = false;
 
             anim.SetBool("Attacking", true);
+            StartCoroutine(Fire());
         }
         else
         {

@@ -15,7 +15,7 @@ public class PauseMenuManager : MonoBehaviour
 	private void Awake()
 	{
 		pauseMenuManager = this;
-		PauseDelay = Time.time;
+		PauseDelay = Time.unscaledTime;
 	}
 
 	public void Pause()
@@ -80,15 +80,15 @@ public class PauseMenuManager : MonoBehaviour
 	void Update()
 	{
 		// Overrides the buttton so it doesnt conflict with pressing buttons and pausing at the same time.
-		if (IsPaused == false && Input.GetButtonDown("Cancel") && Time.time > PauseDelay + 0.01)
+		if (IsPaused == false && Input.GetButtonDown("Cancel") && Time.unscaledTime > PauseDelay + 0.01)
 		{
-			PauseDelay = Time.time;
+			PauseDelay = Time.unscaledTime;
 			Pause();
 		}
 
-		if (IsPaused == true && Input.GetButtonDown("Cancel") && Time.time > PauseDelay + 0.01)
+		if (IsPaused == true && Input.GetButtonDown("Cancel") && Time.unscaledTime > PauseDelay + 0.01)
 		{
-			PauseDelay = Time.time;
+			PauseDelay = Time.unscaledTime;
 			UnPause();
 		}
 	}

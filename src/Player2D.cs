@@ -629,7 +629,7 @@ public class Player2D : MonoBehaviour
         else if (collision.GetComponent<Door>() != null)
         {
             Door d = collision.GetComponent<Door>();
-            d.GetComponent<SpriteRenderer>().sprite = d.sprites[0];
+            d.GetComponent<SpriteRenderer>().sprite = d.sprites[d.open ? 2 : 0];
             openableDoor = null;
         }
         else if (collision.GetComponent<Interactable>())

@@ -16,5 +16,20 @@ public class PolygonMesh2D : MonoBehaviour
     {
         polygon = gameObject.GetComponent<PolygonCollider2D>();
         meshFilter = gameObject.GetComponent<MeshFilter>();
+
+        // Triangulates the collider's path and places its vertices at zPosition.
+        Vector2[] path = polygon.GetPath(pathIndex);
+        Vector3[] vertices = new Vector3[path.Length];
+        for (int i = 0; i < path.Length; i++)
+        {
+            vertices[i] = new Vector3(path[i].x, path[i].y, zPosition);
+        }
+
+        Mesh mesh = new Mesh();
+        mesh.vertices = vertices;
+        mesh.triangles = new Triangulator(path).Triangulate();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        meshFilter.mesh = mesh;
     }
 }

@@ -39,6 +39,9 @@ namespace UnityEngine
             Engine.toDestroy.Add(obj);
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToArray();
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
@@ -236,6 +239,8 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
+        public T[] GetComponentsInChildren<T>() =>
+            GetComponents<T>().Concat(transform.children.SelectMany(c => c.GetComponentsInChildren<T>())).ToArray();
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
     }
 
