@@ -186,7 +186,7 @@ public static class Scenes
     {
         GameObject go = Prefab(name, Breakable);
         Add<SpriteRenderer>(go);
-        Box(go, 1, 1, false, 0.5f);
+        Box(go, 1, 2, false, 1);
         Add<Animator>(go).AddEvent("Explode", "Explode", "Destroy");
         Bar(go);
         Add<Destroyable>(go, d => { d.health = health; d.explosive = isExplosive; d.layerMask = Mask(DefaultLayer, PlayerLayer, EnemyLayer, Breakable); });
