@@ -271,7 +271,7 @@ public static class Scenes
         var cave = new AudioMixerSnapshot { name = "Cave", audioMixer = mixer };
 
         Box(Make("Floor", null, 190, -0.55f, Ground), 440, 1, false);
-        Box(Make("Cover Wall", null, 194, 0, Ground), 1, 4, false, 2);
+        Box(Make("Cover Wall", null, 190, 0, Ground), 1, 4, false, 2);
 
         Transform level = Make("Level").transform;
         Add<EnvironmentLoader>(level.gameObject);
@@ -312,8 +312,8 @@ public static class Scenes
         Spawn(enemies[0], level, 200, 0).transform.localScale = new Vector3(-1, 1, 1);
         Spawn(enemies[1], level, 230, 3).transform.localScale = new Vector3(-1, 1, 1);
         Spawn(bosses[0], level, 270, 2);
-        Spawn(healer, level, 268.5f, 2.5f);
-        Spawn(healer, level, 271.5f, 2.5f);
+        Spawn(healer, level, 269.5f, 3.5f);
+        Spawn(healer, level, 270.5f, 3.5f);
 
         Add<MousePos>(Make("Cursor", level), m => m.multiplier = 1);
     }
