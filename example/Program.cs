@@ -37,10 +37,10 @@ public static class Program
     {
         for (int i = 0; i < count && !Application.isQuitting; i++)
         {
-            string scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+            int scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().handle;
             Engine.Step();
-            string now = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
-            if (now != scene) output.WriteLine("Scene loaded: " + now);
+            UnityEngine.SceneManagement.Scene now = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+            if (now.handle != scene) output.WriteLine("Scene loaded: " + now.name);
         }
     }
 

@@ -69,7 +69,7 @@ public class EnvironmentLoader : MonoBehaviour
 
 			GameObject NewEnemy = Instantiate(GameManager.control.enemyPrefabs[enemy.id]);
 			NewEnemy.GetComponent<Enemy>().health = enemy.health;
-			NewEnemy.transform.localScale = new Vector2(enemy.dirX, enemy.dirY);
+			NewEnemy.transform.localScale = new Vector2(enemy.dirX, 1);
 			NewEnemy.transform.position = new Vector3(enemy.posX, enemy.posY, enemy.posZ);
 			NewEnemy.transform.rotation = new Quaternion(enemy.rotX, enemy.rotY, enemy.rotZ, enemy.rotW);
 			NewEnemy.transform.SetParent(transform);

@@ -45,6 +45,7 @@ public class GameFlowTests : GameTest
         Assert.True(doors.Single(d => d.transform.position.x == 52).open);
         Assert.True(doors.Single(d => d.id == 2).special);
         Assert.Equal("The boss waits past the wall.", level.GetComponentsInChildren<Note>().Single().body);
+        Assert.All(level.GetComponentsInChildren<Enemy>(), e => Assert.Equal(1, e.transform.localScale.y));
         Assert.Equal(new Vector3(60, 0), Control.player.transform.position);
     }
 
