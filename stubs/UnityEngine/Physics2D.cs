@@ -10,7 +10,7 @@ namespace UnityEngine
     public enum ForceMode { Force, Acceleration }
     public enum CapsuleDirection2D { Vertical, Horizontal }
 
-    public struct ContactFilter2D { public bool useTriggers; }
+    public struct ContactFilter2D { }
 
     public struct LayerMask
     {
@@ -26,8 +26,6 @@ namespace UnityEngine
         public float gravityScale = 1;
         public float mass = 1;
         [NonSerialized] internal Vector2 force, impulse;
-
-        public Vector2 position => transform.position;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
@@ -56,8 +54,6 @@ namespace UnityEngine
     public struct Bounds
     {
         public Vector3 min, max;
-        public Vector3 center => (min + max) / 2;
-        public Vector3 size => max - min;
     }
 
     public abstract class Collider2D : Behaviour
@@ -141,13 +137,13 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Vector2 Extents => new Vector2(size.x * Scale.x / 2, size.y * Scale.y / 2);
     }
 
     public class CapsuleCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public CapsuleDirection2D direction;
         internal override Vector2 Extents => new Vector2(size.x * Scale.x / 2, size.y * Scale.y / 2);
     }
@@ -162,8 +158,6 @@ namespace UnityEngine
     {
         List<Vector2[]> paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
 
-        public Vector2[] points { get => paths[0]; set => paths[0] = value; }
-        public int pathCount => paths.Count;
         public Vector2[] GetPath(int index) => paths[index];
 
         public void SetPath(int index, Vector2[] points)
@@ -191,7 +185,6 @@ namespace UnityEngine
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 

@@ -41,7 +41,6 @@ namespace UnityEngine
         public Shader shader;
 
         public Material(Shader shader) { this.shader = shader; name = shader.name; }
-        public Material(Material source) : this(source.shader) { foreach (var f in source.floats) floats[f.Key] = f.Value; }
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
         public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float v) ? v : 0;
@@ -50,14 +49,9 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material sharedMaterial;
         [NonSerialized] Material instance;
 
-        public Material material
-        {
-            get => instance ??= new Material(sharedMaterial ?? new Material(new Shader("Default")));
-            set => instance = value;
-        }
+        public Material material => instance ??= new Material(new Shader("Default"));
     }
 
     public class MeshRenderer : Renderer { }
@@ -71,14 +65,13 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public string sortingLayerName = "Default";
     }
 
     public class LineRenderer : Renderer
     {
         public Vector3[] positions = new Vector3[2];
-        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
     }
@@ -145,12 +138,11 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float pitch = 1, volume = 1;
-        public bool loop;
+        public float pitch = 1;
         [NonSerialized] float started = float.NaN;
 
         public void Play() => started = Time.time;
-        public bool isPlaying => clip != null && !float.IsNaN(started) && (loop || Time.time - started < clip.length / Math.Abs(pitch));
+        public bool isPlaying => clip != null && !float.IsNaN(started) && Time.time - started < clip.length / Math.Abs(pitch);
     }
 }
 
