@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
     public enum ForceMode { Force, Acceleration }
     public enum CapsuleDirection2D { Vertical, Horizontal }
 
@@ -25,11 +25,11 @@ namespace UnityEngine
         public float angularVelocity;
         public float gravityScale = 1;
         public float mass = 1;
-        [NonSerialized] internal Vector2 force, impulse;
+        [NonSerialized] internal Vector2 force;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (mode == ForceMode2D.Force) this.force += force; else impulse += force;
+            this.force += force;
         }
 
         public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode = ForceMode2D.Force) =>
@@ -228,8 +228,8 @@ namespace UnityEngine
             {
                 foreach (Rigidbody2D rb in o.GetComponents<Rigidbody2D>())
                 {
-                    rb.velocity = rb.velocity + rb.force / rb.mass * step + rb.impulse / rb.mass + gravity * rb.gravityScale * step;
-                    rb.force = rb.impulse = Vector2.zero;
+                    rb.velocity = rb.velocity + rb.force / rb.mass * step + gravity * rb.gravityScale * step;
+                    rb.force = Vector2.zero;
                     rb.transform.position = rb.transform.position + (Vector3)(rb.velocity * step);
                     rb.transform.rotation = Quaternion.Euler(0, 0, rb.angularVelocity * step) * rb.transform.rotation;
                 }
