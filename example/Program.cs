@@ -40,7 +40,10 @@ public static class Program
             int scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().handle;
             Engine.Step();
             UnityEngine.SceneManagement.Scene now = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-            if (now.handle != scene) output.WriteLine("Scene loaded: " + now.name);
+            if (now.handle == scene) continue;
+            output.WriteLine("Scene loaded: " + now.name);
+            // The new scene's first frame (its Start and Update) runs before the next line is read.
+            Engine.Step();
         }
     }
 

@@ -17,6 +17,7 @@ public static class Scenes
     static GameObject healthBar, floatingText, speechBubble, laserLine, hit, enemyBullet, deadBoss, wreckage;
     static List<GameObject> items, notes, enemies, bosses, doors, throwables;
     static GameObject explosive, crate, healer;
+    static PostProcessingProfile profile;
 
     public static void Register()
     {
@@ -65,7 +66,7 @@ public static class Scenes
     static GameObject Spawn(GameObject prefab, Transform parent, float x, float y) =>
         UnityEngine.Object.Instantiate(prefab, new Vector3(x, y), Quaternion.identity, parent);
 
-    static void Bar(GameObject go) => Add<HealthBar>(go, h => h.healthPrefab = healthBar);
+    static void Bar(GameObject go, float display = 0) => Add<HealthBar>(go, h => { h.healthPrefab = healthBar; h.healthDisplay = display; });
 
     static void MakePrefabs()
     {
@@ -154,7 +155,7 @@ public static class Scenes
 
         GameObject boss = Prefab("Boss", EnemyLayer);
         Add<SpriteRenderer>(boss);
-        Add<Rigidbody2D>(boss, r => r.gravityScale = 0);
+        Add<Rigidbody2D>(boss, r => { r.gravityScale = 0; r.mass = 70; });
         Add<Animator>(boss);
         Box(boss, 2, 2, false, 1);
         Bar(boss);
@@ -171,6 +172,10 @@ public static class Scenes
             };
         });
         bosses = new List<GameObject> { boss };
+
+        profile = ScriptableObject.CreateInstance<PostProcessingProfile>();
+        profile.vignette.enabled = true;
+        profile.bloom.enabled = true;
     }
 
     static GameObject ItemPrefab(string name, int id)
@@ -188,7 +193,7 @@ public static class Scenes
         Add<SpriteRenderer>(go);
         Box(go, 1, 2, false, 1);
         Add<Animator>(go).AddEvent("Explode", "Explode", "Destroy");
-        Bar(go);
+        Bar(go, health * 0.01f);
         Add<Destroyable>(go, d => { d.health = health; d.explosive = isExplosive; d.layerMask = Mask(DefaultLayer, PlayerLayer, EnemyLayer, Breakable); });
         return go;
     }
@@ -198,9 +203,9 @@ public static class Scenes
         GameObject go = Prefab(name, EnemyLayer);
         Add<SpriteRenderer>(go);
         Box(go, 1, 2, false, 1);
-        Bar(go);
         Add<Rigidbody2D>(go, r => r.gravityScale = 0);
         Add<Enemy>(go, e => { e.id = id; e.damage = 10; e.layerMask = Mask(PlayerLayer); e.coverMask = Mask(PlayerLayer, Ground); e.deathSound = Clip("Enemy Death"); });
+        Bar(go, go.GetComponent<Enemy>().health * 0.01f);
         return go;
     }
 
@@ -236,9 +241,6 @@ public static class Scenes
         Add<MusicManager>(music).tracks = new List<AudioClip> { Clip("Track A", 4), Clip("Track B", 6), Clip("Track C", 5) };
 
         Transform canvas = Make("Canvas").transform;
-        var profile = ScriptableObject.CreateInstance<PostProcessingProfile>();
-        profile.vignette.enabled = true;
-        profile.bloom.enabled = true;
         GraphicsMenuManager graphics = Add<GraphicsMenuManager>(Make("Graphics Menu", canvas), m => m.profile = profile);
         foreach (string label in new[] { "Grain Label", "Vignette Label", "Chromatic Aberration Label", "Bloom Label" })
             graphics.text.Add(Label(label, canvas));
@@ -273,6 +275,7 @@ public static class Scenes
         Box(Make("Floor", null, 190, -0.55f, Ground), 440, 1, false);
         Box(Make("Cover Wall", null, 190, 0, Ground), 1, 4, false, 2);
 
+        // Only the kinds the game saves stand under the EnvironmentLoader, which a Load rebuilds; the rest stands beside it.
         Transform level = Make("Level").transform;
         Add<EnvironmentLoader>(level.gameObject);
         for (int id = 0; id < items.Count; id++) Spawn(items[id], level, 10 + 4 * id, 0);
@@ -280,42 +283,43 @@ public static class Scenes
         for (int id = 0; id < doors.Count; id++) Spawn(doors[id], level, 52 + 4 * id, 0);
         Door farDoor = Spawn(doors[0], level, 100, 0).GetComponent<Door>();
 
-        GameObject lever = Make("Lever", level, 70, 0, IgnoreRaycast);
+        // As a scene's persistent listener does, the lever skips its door once a Load has destroyed it.
+        GameObject lever = Make("Lever", null, 70, 0, IgnoreRaycast);
         Add<SpriteRenderer>(lever);
         Box(lever, 1, 1, true, 0.5f);
-        Add<Interactable>(lever, i => { i.sprites = Sprites("Lever", 2); i.sound = 2; i.onInteract.AddListener(() => farDoor.Open()); });
+        Add<Interactable>(lever, i => { i.sprites = Sprites("Lever", 2); i.sound = 2; i.onInteract.AddListener(() => { if (farDoor) farDoor.Open(); }); });
 
         Spawn(throwables[0], level, 76, 0);
-        Spawn(explosive, level, 84, 0);
-        Spawn(crate, level, 87, 0);
-        GameObject loose = Make("Loose Plank", level, 90, 0);
+        Spawn(explosive, null, 84, 0);
+        Spawn(crate, null, 87, 0);
+        GameObject loose = Make("Loose Plank", null, 90, 0);
         Add<Rigidbody2D>(loose, r => r.gravityScale = 0);
         Box(loose, 1, 0.2f, false);
 
-        GameObject area = Make("Sound Area", level, 110, 0, IgnoreRaycast);
+        GameObject area = Make("Sound Area", null, 110, 0, IgnoreRaycast);
         Box(area, 4, 4, true, 2);
         Add<SoundArea>(area, a => { a.clipIndex = 1; a.snapshot = cave; });
-        GameObject gravel = Make("Gravel Floor", level, 120, -0.52f, Ground);
+        GameObject gravel = Make("Gravel Floor", null, 120, -0.52f, Ground);
         Box(gravel, 6, 1, false);
         Add<FootstepSoundOverride>(gravel).id = 2;
-        Box(Make("Low Roof", level, 133, 2, Ground), 6, 1, false);
+        Box(Make("Low Roof", null, 133, 2, Ground), 6, 1, false);
 
-        GameObject slab = Make("Rock Floor", level, 145, -0.6f, Ground);
+        GameObject slab = Make("Rock Floor", null, 145, -0.6f, Ground);
         Add<PolygonCollider2D>(slab).SetPath(0, new[] { new Vector2(-3, -0.5f), new Vector2(3, -0.5f), new Vector2(3, 0.5f), new Vector2(0, -0.2f), new Vector2(-3, 0.5f) });
         Add<PolygonMesh2D>(slab);
 
-        GameObject npc = Make("Old Man", level, 160, 0, IgnoreRaycast);
+        GameObject npc = Make("Old Man", null, 160, 0, IgnoreRaycast);
         Add<SpriteRenderer>(npc);
         Box(npc, 2, 3, true, 1.5f);
-        Add<DialogGenerator>(npc, d => { d.speechBubblePrefab = speechBubble; d.useTrigger = true; d.dialog = new List<string> { "Hello there.", "Mind the dark past the wall." }; });
+        Add<DialogGenerator>(npc, d => { d.speechBubblePrefab = speechBubble; d.useTrigger = true; d.talkOnStart = false; d.dialog = new List<string> { "Hello there.", "Mind the dark past the wall." }; });
 
         Spawn(enemies[0], level, 200, 0).transform.localScale = new Vector3(-1, 1, 1);
         Spawn(enemies[1], level, 230, 3).transform.localScale = new Vector3(-1, 1, 1);
         Spawn(bosses[0], level, 270, 2);
-        Spawn(healer, level, 269.5f, 3.5f);
-        Spawn(healer, level, 270.5f, 3.5f);
+        Spawn(healer, null, 269.5f, 3.5f);
+        Spawn(healer, null, 270.5f, 3.5f);
 
-        Add<MousePos>(Make("Cursor", level), m => m.multiplier = 1);
+        Add<MousePos>(Make("Cursor", null), m => m.multiplier = 1);
     }
 
     static GameObject BuildPlayer()

@@ -10,7 +10,8 @@ public class GameFlowTests : GameTest
     public void NewGameLoadsTheLevelWithThePlayerAtTheStart()
     {
         Control.playerPos = new Vector3(5, 0);
-        NewGame();
+        Play("click New", "hud");
+        Assert.Contains("Keys x 0 | Special keys x 0 | Ammo x 0 | Medkits x 0", output.ToString());
         Assert.Equal("LEVEL 1", SceneManager.GetActiveScene().name);
         Assert.Equal(new Vector3(5, 0), Control.player.transform.position);
         Assert.Single(Object.FindObjectsOfType<GameManager>());
@@ -47,6 +48,11 @@ public class GameFlowTests : GameTest
         Assert.Equal("The boss waits past the wall.", level.GetComponentsInChildren<Note>().Single().body);
         Assert.All(level.GetComponentsInChildren<Enemy>(), e => Assert.Equal(1, e.transform.localScale.y));
         Assert.Equal(new Vector3(60, 0), Control.player.transform.position);
+        Assert.All(new[] { "Lever", "Explosive Barrel", "Crate", "Loose Plank", "Sound Area", "Gravel Floor", "Low Roof", "Rock Floor", "Old Man", "Cursor" }, n => Assert.NotNull(GameObject.Find(n)));
+        Assert.Equal(2, Object.FindObjectsOfType<BossHealer>().Length);
+        Play("goto 70 0", "Use");
+        Assert.Equal(Player.clips[2], Player.audioSources[2].clip);
+        Assert.False(doors.Single(d => d.transform.position.x == 100).open);
     }
 
     [Fact]
@@ -145,7 +151,7 @@ public class GameFlowTests : GameTest
     [Fact]
     public void GraphicsButtonsFlipTheProfileAndLabels()
     {
-        Play("click Grain", "click Bloom", "hud");
+        Play("click Grain", "click Bloom", "click New", "Cancel", "click Main Menu", "hud");
         Assert.Contains("GRAIN: True", output.ToString());
         Assert.Contains("BLOOM: False", output.ToString());
         Assert.Contains("VIGNETTE: True", output.ToString());
@@ -163,17 +169,19 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void DialogShowsLinesInBubblesThenSavesAndRestartsOnEntry()
+    public void DialogStartsOnEntryAndShowsLinesInBubblesThenSaves()
     {
         NewGame();
         DialogGenerator npc = Find<DialogGenerator>("Old Man");
+        Play("wait 400");
+        Assert.Empty(npc.GetComponentsInChildren<SpeechBubble>());
+        Assert.False(File.Exists(SavePath));
+        Play("goto 160 0");
         Assert.Equal("Hello there.", npc.GetComponentsInChildren<SpeechBubble>().Single().text.text);
-        Play("wait 120");
+        Play("wait 160");
         Assert.Equal("Mind the dark past the wall.", npc.GetComponentsInChildren<SpeechBubble>().Single().text.text);
         Play("wait 150");
         Assert.Empty(npc.GetComponentsInChildren<SpeechBubble>());
         Assert.True(File.Exists(SavePath));
-        Play("goto 160 0");
-        Assert.Equal("Hello there.", npc.GetComponentsInChildren<SpeechBubble>().Single().text.text);
     }
 }

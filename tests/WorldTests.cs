@@ -85,6 +85,11 @@ public class WorldTests : GameTest
     [Fact]
     public void DefeatedBossLeavesItsDestroyPrefabs()
     {
+        Control.hasGun = true;
+        Control.ammo = 1;
+        Play("2", "mouse 1200 570", "goto 256 0", "wait 60", "Aim Fire1", "wait 300");
+        Assert.Single(Object.FindObjectsOfType<BossHealer>());
+        Assert.InRange(Boss.transform.position.x, 268, 274);
         Play("goto 262 0", "wait 60");
         Boss.Damage(1000);
         Play("wait 1");
@@ -131,6 +136,8 @@ public class WorldTests : GameTest
     public void HealthBarWidthFollowsTheDisplay()
     {
         Enemy enemy = EnemyWith(0);
+        Assert.Equal(0.5f, enemy.GetComponentsInChildren<SpriteRenderer>().Last().size.x, 3);
+        Assert.All(Object.FindObjectsOfType<Destroyable>(), d => Assert.Equal(d.health * 0.01f, d.GetComponent<HealthBar>().healthDisplay, 3));
         enemy.Damage(15);
         Play("wait 1");
         Assert.Equal(0.35f, enemy.GetComponentsInChildren<SpriteRenderer>().Last().size.x, 3);
