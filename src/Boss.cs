@@ -177,8 +177,8 @@ public class Boss : MonoBehaviour
             {
                 // Sweeps the turret through amount full turns in steps of 12×spread, firing one
                 // half-damage beam per step and waiting 0.05×delay seconds between steps. With
-                // amount 1 and spread 1 that is 30 beams.
-                for (float i = 0; i < (360 * attack.amount); i += 12 * attack.spread)
+                // amount 1 and spread 1 that is 30 beams; a spread of zero or less steps as 1.
+                for (float i = 0; i < (360 * attack.amount); i += 12 * (attack.spread > 0 ? attack.spread : 1))
                 {
                     Quaternion targetRot = laser.transform.rotation;
 
@@ -220,10 +220,10 @@ public class Boss : MonoBehaviour
             {
                 // Works like the barrage, but each outer step fires a burst of beams spaced
                 // 90×spread apart with no wait, which is 4 beams per step when spread is 1. The
-                // pause comes only after each burst.
-                for (float j = 0; j < (360 * attack.amount); j += 12 * attack.spread)
+                // pause comes only after each burst. A spread of zero or less steps as 1.
+                for (float j = 0; j < (360 * attack.amount); j += 12 * (attack.spread > 0 ? attack.spread : 1))
                 {
-                    for (float i = 0; i < 360; i += 90 * attack.spread)
+                    for (float i = 0; i < 360; i += 90 * (attack.spread > 0 ? attack.spread : 1))
                     {
                         Quaternion targetRot = laser.transform.rotation;
 

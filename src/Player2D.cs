@@ -210,6 +210,7 @@ public class Player2D : MonoBehaviour
         else
         {
             anim.SetBool("Holding", false);
+            Destroy(laser);
         }
         if (throwable != null && Input.GetButtonDown("Use"))
         {
@@ -317,7 +318,10 @@ public class Player2D : MonoBehaviour
 
     void UpdateCrawl()
     {
-        Equip(0);
+        if (GameManager.control.hasCandle)
+        {
+            Equip(0);
+        }
         if (GetComponent<Rigidbody2D>().velocity.x < 0)
         {
             Vector3 newScale = transform.localScale;

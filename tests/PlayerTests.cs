@@ -26,13 +26,17 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void CrawlingEquipsTheCandleAndDropsAHeldThrowable()
+    public void CrawlingEquipsAnOwnedCandleAndDropsAHeldThrowable()
     {
         Control.hasBat = true;
         Play("4", "goto 76 0", "Use", "Crawl");
-        Assert.Equal(0, Player.equipped);
+        Assert.Equal(3, Player.equipped);
+        Assert.False(Player.items[0].activeSelf);
         Assert.Null(Player.thrower);
         Assert.Equal(1, Find<Rigidbody2D>("Throwable Box").gravityScale);
+        Control.hasCandle = true;
+        Play("wait 1", "Crawl");
+        Assert.Equal(0, Player.equipped);
     }
 
     [Fact]
@@ -108,8 +112,9 @@ public class PlayerTests : GameTest
         Assert.False(box.GetComponent<CircleCollider2D>().enabled);
         Play("mouse 1200 384", "Aim");
         Assert.Equal(box.transform.position, (Vector3)Find<LineRenderer>("Laser").GetPosition(0));
-        Play("Aim Fire1");
+        Play("Aim Fire1", "wait 1");
         Assert.Null(Player.thrower);
+        Assert.Null(GameObject.Find("Laser"));
         Assert.True(box.GetComponent<Rigidbody2D>().velocity.x > 15);
         Assert.True(box.GetComponent<CircleCollider2D>().enabled);
     }

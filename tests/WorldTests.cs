@@ -71,6 +71,14 @@ public class WorldTests : GameTest
             Assert.Equal(health, Control.health);
             Control.health = health = 100;
         }
+        // A sweep whose spread is left at zero still ends; the twister's would hang the frame.
+        for (int id = 1; id < 3; id++)
+        {
+            Boss.attacks = new System.Collections.Generic.List<Attack> { new Attack { type = 0, id = id, delay = 1 } };
+            output.GetStringBuilder().Clear();
+            Assert.True(System.Threading.Tasks.Task.Run(() => Play("wait 600")).Wait(30000));
+            Assert.Contains("Boss performed attack #0, " + id, output.ToString());
+        }
     }
 
     [Fact]
