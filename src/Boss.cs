@@ -319,9 +319,9 @@ public class Boss : MonoBehaviour
         // The bar treats 200 health as full: 200 × 0.005 = 1.
         GetComponent<HealthBar>().healthDisplay = health * 0.005f;
 
-        // At zero or below, every destroyPrefab entry is spawned at the boss's position and
-        // rotation before the boss object is destroyed.
-        if (health <= 0)
+        // When this damage takes health to zero or below, every destroyPrefab entry is spawned at
+        // the boss's position and rotation before the boss object is destroyed.
+        if (health <= 0 && health + damage > 0)
         {
             for (int i = 0; i < destroyPrefab.Count; i++)
             {

@@ -206,6 +206,7 @@ public class GameManager : MonoBehaviour
 			XmlReaderSettings settings = new XmlReaderSettings();
 			settings.DtdProcessing = DtdProcessing.Prohibit;
 			settings.XmlResolver = null;
+			settings.CloseInput = true;
 			ObjectList data;
 			using (XmlReader reader = XmlReader.Create(file, settings))
 			{

@@ -115,7 +115,7 @@ public class Player2D : MonoBehaviour
 
         if (Input.GetButtonDown("Use") && pickups.Count > 0 && delay + .5f < Time.time)
         {
-            for (int i = 0; i < pickups.Count; i++)
+            for (int i = pickups.Count - 1; i >= 0; i--)
             {
                 Use(pickups[i]);
             }
@@ -133,7 +133,7 @@ public class Player2D : MonoBehaviour
         }
         else if (Input.GetButtonDown("Use") && interactions.Count > 0 && delay + .5f < Time.time)
         {
-            for (int i = 0; i < interactions.Count; i++)
+            for (int i = interactions.Count - 1; i >= 0; i--)
             {
                 Interact(interactions[i]);
             }
