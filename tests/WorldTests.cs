@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityStandardAssets._2D;
 using Xunit;
@@ -59,7 +60,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void BossRunsEachAttackPatternWithItsDamage()
+    public async Task BossRunsEachAttackPatternWithItsDamage()
     {
         Play("goto 262 0");
         int health = 100;
@@ -76,7 +77,8 @@ public class WorldTests : GameTest
         {
             Boss.attacks = new System.Collections.Generic.List<Attack> { new Attack { type = 0, id = id, delay = 1 } };
             output.GetStringBuilder().Clear();
-            Assert.True(System.Threading.Tasks.Task.Run(() => Play("wait 600")).Wait(30000));
+            Task frames = Task.Run(() => Play("wait 600"));
+            Assert.Same(frames, await Task.WhenAny(frames, Task.Delay(30000)));
             Assert.Contains("Boss performed attack #0, " + id, output.ToString());
         }
     }
