@@ -93,11 +93,11 @@ public class Boss : MonoBehaviour
         if (look)
         {
             // Turns the turret-to-player direction into a z rotation. Atan2 returns radians and
-            // 180/π converts them to degrees, so a player straight above gives 90.
-            Vector2 dir = (Vector2)target.transform.position - (Vector2)laser.transform.position;
+            // Rad2Deg converts them to degrees, so a player straight above gives 90.
+            Vector2 dir = (Vector2)target.position - (Vector2)laser.transform.position;
             float angle = Mathf.Atan2(dir.y, dir.x);
-            float angelInDeg = 180 / Mathf.PI * angle;
-            laser.transform.rotation = Quaternion.Euler(0, 0, angelInDeg);
+            float angleInDeg = Mathf.Rad2Deg * angle;
+            laser.transform.rotation = Quaternion.Euler(0, 0, angleInDeg);
         }
 
         // Inside detection range, velocity is set to the boss-to-player offset times speed, so the

@@ -29,7 +29,7 @@ public class EnemyBullet : MonoBehaviour
 			if (rb.velocity.y < 0.5)
 			{
 				float AngleRad = Mathf.Atan2(GameManager.control.player.transform.position.y + 2  - gameObject.transform.position.y, GameManager.control.player.transform.position.x - gameObject.transform.position.x);
-				float angle = 180 / Mathf.PI * AngleRad;
+				float angle = Mathf.Rad2Deg * AngleRad;
 				transform.rotation = Quaternion.Euler(0, 0, angle - 90);
 
 				fire = true;
