@@ -100,7 +100,7 @@ public class Enemy : MonoBehaviour
                 // attackDelayAmount, so a value of 1 gives one shot every 5 s.
                 if (ranged && attackDelay < Time.time)
                 {
-                    GameObject bullet = Instantiate(bulletPrefab, transform.position, transform.rotation);
+                    Instantiate(bulletPrefab, transform.position, transform.rotation);
                     anim.SetTrigger("Fire");
                     attackDelay = Time.time + attackDelayAmount * 5;
                 }

@@ -180,12 +180,8 @@ public class GameManager : MonoBehaviour
 		// Create the file.
 		FileStream file = File.Create(Application.persistentDataPath + "/Save" + ".ken");
 
-		// Get the newly made ObjectList.
-		ObjectList SavedData = new ObjectList();
-		SavedData = lists;
-
 		// Serialize all of the data and save the file.
-		serializer.Serialize(file, SavedData);
+		serializer.Serialize(file, lists);
 		file.Close();
 		Debug.Log("Finished Saving Data");
 

@@ -14,7 +14,7 @@ public class HealthBar : MonoBehaviour
 	{
 		health = Instantiate(healthPrefab, transform.position + offset, Quaternion.identity);
 		sprite = health.GetComponent<SpriteRenderer>();
-		health.transform.SetParent(this.gameObject.transform);
+		health.transform.SetParent(transform);
 	}
 
 	private void Update()

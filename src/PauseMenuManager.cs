@@ -21,7 +21,7 @@ public class PauseMenuManager : MonoBehaviour
 	public void Pause()
 	{
 		// Shows the pause menu.
-		PauseMenu.gameObject.SetActive(true);
+		PauseMenu.SetActive(true);
 
 		// Check if the note is open globally.
 		if (disableOnPause[6].activeInHierarchy == true)
@@ -45,7 +45,7 @@ public class PauseMenuManager : MonoBehaviour
 		Time.timeScale = 1;
 
 		// Hides the pause menu.
-		PauseMenu.gameObject.SetActive(false);
+		PauseMenu.SetActive(false);
 
 		
 		if (noteOpen == false)

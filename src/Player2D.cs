@@ -167,7 +167,7 @@ public class Player2D : MonoBehaviour
             if (Input.GetButton("Aim"))
             {
                 //Aiming
-                float angle = Mathf.Atan2(Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).y - transform.transform.position.y - aimOffsetY, Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).x - transform.position.x);
+                float angle = Mathf.Atan2(Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).y - transform.position.y - aimOffsetY, Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).x - transform.position.x);
 
                 float eulerValue = Mathf.Rad2Deg * angle;
                 arms.transform.rotation = Quaternion.Euler(0, 0, eulerValue);
@@ -245,7 +245,7 @@ public class Player2D : MonoBehaviour
 
             //AIMING
 
-            float angle = Mathf.Atan2(Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).y - transform.transform.position.y - aimOffsetY, Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).x - transform.position.x);
+            float angle = Mathf.Atan2(Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).y - transform.position.y - aimOffsetY, Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).x - transform.position.x);
 
             float eulerValue = Mathf.Rad2Deg * angle;
             arms.transform.rotation = Quaternion.Euler(0, 0, eulerValue);
@@ -362,7 +362,7 @@ public class Player2D : MonoBehaviour
 
     public void PlaySound(AudioClip sound)
     {
-        audioSources[2].pitch = UnityEngine.Random.Range(.85f, 1.15f);
+        audioSources[2].pitch = Random.Range(.85f, 1.15f);
         audioSources[2].clip = sound;
         audioSources[2].Play();
     }
@@ -479,17 +479,17 @@ public class Player2D : MonoBehaviour
             }
         }
         anim.SetTrigger("Use");
-        audioSources[0].pitch = UnityEngine.Random.Range(.90f, 1f);
+        audioSources[0].pitch = Random.Range(.90f, 1f);
         audioSources[0].clip = gunSound;
         audioSources[0].Play();
         
         Quaternion rot = arms.transform.rotation;
-        rot.z = arms.transform.rotation.z + UnityEngine.Random.Range(-.02f, .02f);
+        rot.z = arms.transform.rotation.z + Random.Range(-.02f, .02f);
 
         RaycastHit2D hit = Physics2D.Raycast(shot.transform.position, rot * Vector2.right, 50, layerMask);
         if (hit.collider != null)
         {
-            GameObject g = Instantiate(hitPrefab, hit.point, Quaternion.LookRotation(transform.TransformDirection(Vector3.forward), (Vector3)hit.normal));
+            Instantiate(hitPrefab, hit.point, Quaternion.LookRotation(transform.TransformDirection(Vector3.forward), hit.normal));
 
             Debug.DrawLine(shot.transform.position, hit.point, Color.green, 2);
 
@@ -571,7 +571,6 @@ public class Player2D : MonoBehaviour
                 }
                 else if (hit.collider.GetComponent<EnemyBullet>())
                 {
-                    Quaternion.Inverse(hit.collider.transform.rotation);
                     hit.collider.GetComponent<EnemyBullet>().rb.velocity = transform.rotation * Vector2.up * hit.collider.GetComponent<EnemyBullet>().speed;
                     hit.collider.GetComponent<EnemyBullet>().Die();
                 }
