@@ -24,11 +24,11 @@ public class Destroyable : MonoBehaviour
 
             // Disabling the colliders first keeps the dying object out of later raycasts and
             // overlaps, including its own blast check.
-            Collider2D[] controllers = GetComponents<Collider2D>();
+            Collider2D[] colliders = GetComponents<Collider2D>();
 
-            foreach (Collider2D controller in controllers)
+            foreach (Collider2D collider in colliders)
             {
-                controller.enabled = false;
+                collider.enabled = false;
             }
 
             if (explosive)

@@ -37,11 +37,11 @@ public class Door : MonoBehaviour
         }
         else
         {
-            Collider2D[] controllers = GetComponents<Collider2D>();
+            Collider2D[] colliders = GetComponents<Collider2D>();
 
-            foreach (Collider2D controller in controllers)
+            foreach (Collider2D collider in colliders)
             {
-                controller.enabled = false;
+                collider.enabled = false;
             }
 
             GetComponent<SpriteRenderer>().sortingLayerName = "Background";
@@ -96,11 +96,11 @@ public class Door : MonoBehaviour
                 audio.pitch = Random.Range(0.8f, 1.2f);
                 audio.Play();
 
-                Collider2D[] controllers = GetComponents<Collider2D>();
+                Collider2D[] colliders = GetComponents<Collider2D>();
 
-                foreach (Collider2D controller in controllers)
+                foreach (Collider2D collider in colliders)
                 {
-                    controller.enabled = false;
+                    collider.enabled = false;
                 }
 
                 dark.SetActive(false);

@@ -191,10 +191,10 @@ public class Enemy : MonoBehaviour
         dead = true;
         PlaySound(deathSound);
         anim.SetTrigger("Die");
-        Collider2D[] controllers = GetComponents<Collider2D>();
-        foreach (Collider2D controller in controllers)
+        Collider2D[] colliders = GetComponents<Collider2D>();
+        foreach (Collider2D collider in colliders)
         {
-            controller.enabled = false;
+            collider.enabled = false;
         }
         rb.gravityScale = 0.0f;
         // Destroy(this) removes only this component, so the object and its animation stay in the
